@@ -35,7 +35,9 @@ public static class Program {
 				Run(1);
 				break;
 			case "hold" when key:
-				PlayerLoop.held.Add(Enum.Parse<KeyCode>(words[1]));
+				if (PlayerLoop.held.Add(Enum.Parse<KeyCode>(words[1]))) {
+					PlayerLoop.pressed.Add(Enum.Parse<KeyCode>(words[1]));
+				}
 				break;
 			case "release" when key:
 				PlayerLoop.held.Remove(Enum.Parse<KeyCode>(words[1]));

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Logs the name of every collider passed to OnTrigger.
+/// Logs the name of every collider passed to OnTriggerEnter.
 /// </summary>
 public class ObstaclePusher : MonoBehaviour {
 
@@ -12,7 +12,7 @@ public class ObstaclePusher : MonoBehaviour {
 		myCollider = this.GetComponent<Collider>();
 	}
 	
-	void OnTrigger(Collider col)
+	void OnTriggerEnter(Collider col)
 	{
 		if (col.gameObject.name == "Player")
 		{

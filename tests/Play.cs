@@ -12,6 +12,15 @@ static class Play {
 		PlayerLoop.Start(Level.Build);
 	}
 
+	/// <summary>Loads level 0 and starts the run with Space, which also jumps.</summary>
+	public static void Started() {
+		Load();
+		Frames(1);
+		Press(KeyCode.Space);
+	}
+
+	public static Transform Player => GameObject.Find("Player").transform;
+
 	public static void Frames(int count) {
 		for (int i = 0; i < count; i++) {
 			PlayerLoop.Frame();
