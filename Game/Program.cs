@@ -60,7 +60,9 @@ public static class Program {
 				break;
 			case "scene" when words.Length == 1:
 				foreach (var o in PlayerLoop.Active()) {
-					Console.WriteLine($"{o.name}: position {Text(o.transform.position)} rotation {Text(o.transform.eulerAngles)} scale {Text(o.transform.localScale)}");
+					var renderer = o.GetComponent<MeshRenderer>();
+					string colour = renderer == null ? "" : $" colour ({renderer.material.color.r:0.00}, {renderer.material.color.g:0.00}, {renderer.material.color.b:0.00}, {renderer.material.color.a:0.00})";
+					Console.WriteLine($"{o.name}: position {Text(o.transform.position)} rotation {Text(o.transform.eulerAngles)} scale {Text(o.transform.localScale)}{colour}");
 				}
 				break;
 			default:
