@@ -26,21 +26,22 @@ public static class Program {
 		float[] numbers = words.Skip(1).Select(Number).ToArray();
 		bool numeric = numbers.All(n => !float.IsNaN(n));
 		bool key = words.Length == 2 && Enum.GetNames<KeyCode>().Contains(words[1]);
+		KeyCode code = key ? Enum.Parse<KeyCode>(words[1]) : default;
 		switch (words[0]) {
 			case "frames" when numbers.Length == 1 && int.TryParse(words[1], out int count) && count >= 0:
 				Run(count);
 				break;
 			case "press" when key:
-				PlayerLoop.pressed.Add(Enum.Parse<KeyCode>(words[1]));
+				PlayerLoop.pressed.Add(code);
 				Run(1);
 				break;
 			case "hold" when key:
-				if (PlayerLoop.held.Add(Enum.Parse<KeyCode>(words[1]))) {
-					PlayerLoop.pressed.Add(Enum.Parse<KeyCode>(words[1]));
+				if (PlayerLoop.held.Add(code)) {
+					PlayerLoop.pressed.Add(code);
 				}
 				break;
 			case "release" when key:
-				PlayerLoop.held.Remove(Enum.Parse<KeyCode>(words[1]));
+				PlayerLoop.held.Remove(code);
 				break;
 			case "click" when words.Length == 1:
 				PlayerLoop.click = true;
