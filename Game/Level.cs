@@ -19,15 +19,15 @@ public static class Level {
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 
 		var track = new GameObject("Track").AddComponent<AmbientGeometry>();
-		track.fields = new[] { Prefab("Field 1"), Prefab("Field 2") };
+		track.fields = new[] { PlayerLoop.Prefab("Field 1"), PlayerLoop.Prefab("Field 2") };
 		foreach (var field in track.fields) {
 			field.tag = "Field";
 		}
-		track.trees = new[] { Prefab("Tree 1"), Prefab("Tree 2") };
-		track.telephonePole = Prefab("Telephone Pole");
-		track.tunnel = Prefab("Tunnel");
+		track.trees = new[] { PlayerLoop.Prefab("Tree 1"), PlayerLoop.Prefab("Tree 2") };
+		track.telephonePole = PlayerLoop.Prefab("Telephone Pole");
+		track.tunnel = PlayerLoop.Prefab("Tunnel");
 		track.tunnel.AddComponent<TunnelLifter>();
-		track.overhangs = Enumerable.Range(1, 3).Select(i => Box(Prefab("Overhang " + i), new Vector3(16, 14, 1), true)).ToArray();
+		track.overhangs = Enumerable.Range(1, 3).Select(i => Box(PlayerLoop.Prefab("Overhang " + i), new Vector3(16, 14, 1), true)).ToArray();
 		foreach (var overhang in track.overhangs) {
 			overhang.AddComponent<ObstaclePusher>();
 			overhang.AddComponent<Swaying>();
@@ -35,7 +35,7 @@ public static class Level {
 
 		var train = new GameObject("Train").AddComponent<CarPlacement>();
 		// Roofs are at y 1.
-		train.m_carPrefab = Enumerable.Range(1, 4).Select(i => Box(Prefab("Car " + i), new Vector3(3, 2, 10), false)).ToArray();
+		train.m_carPrefab = Enumerable.Range(1, 4).Select(i => Box(PlayerLoop.Prefab("Car " + i), new Vector3(3, 2, 10), false)).ToArray();
 
 		var mountain = new GameObject("Mountain");
 		var deathScreen = new GameObject("Death Screen").AddComponent<MeshRenderer>();
@@ -62,10 +62,6 @@ public static class Level {
 		distance.AddComponent<DistanceCounter>().text = text;
 
 		new GameObject("Start Prompt").AddComponent<UIController>();
-	}
-
-	static GameObject Prefab(string name) {
-		return PlayerLoop.Prefab(name);
 	}
 
 	static GameObject Box(GameObject prefab, Vector3 size, bool trigger) {

@@ -59,7 +59,8 @@ namespace UnityEngine {
 			if (dot < -0.9999f) {
 				return new Quaternion(1, 0, 0, 0);
 			}
-			var q = new Quaternion(from.y * to.z - from.z * to.y, from.z * to.x - from.x * to.z, from.x * to.y - from.y * to.x, 1 + dot);
+			Vector3 axis = Cross(from, to);
+			var q = new Quaternion(axis.x, axis.y, axis.z, 1 + dot);
 			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
