@@ -52,6 +52,8 @@ public class JoystickMover : MonoBehaviour {
 			offset = (1.0f-smoothing)*move + offset*smoothing;
 		
 			Vector3 pos = initialPos + offset*2;
+			// In sideways mode z stays with the train, which moves the object forward.
+			transform.position = onlySideways ? new Vector3(pos.x, pos.y, transform.position.z) : pos;
 		
 			// Tilts the up vector toward the input, faster as tiltSmoothing drops toward 0.
 			transform.up = Vector3.Lerp(transform.up, rot - move, Time.deltaTime*5f*(1.0f-tiltSmoothing));
