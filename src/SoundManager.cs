@@ -45,8 +45,8 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	void CheckForRandomBarks() {
-		// Only one bark plays at a time.
-		if (AreAnyBarksPlaying() == false) {
+		// Only one bark plays at a time, and none when there are no bark sources.
+		if (AreAnyBarksPlaying() == false && barking.Length > 0) {
 			// The int Range excludes Length, so index stays in bounds.
 			int index = Mathf.RoundToInt(Random.Range(0, barking.Length));
 			barking[index].Play();
