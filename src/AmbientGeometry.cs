@@ -117,7 +117,6 @@ public class AmbientGeometry : MonoBehaviour {
 		}
 
 		int i = Random.Range(0, overhangs.Length);		
-		GameObject newTree = Instantiate(overhangs[i]) as GameObject;
 
 		// Overhangs sit closer to the track as the run goes on: 7 before z 700, 6 before 1200,
 		// then 5.5.
@@ -128,9 +127,11 @@ public class AmbientGeometry : MonoBehaviour {
 		if (z < 700)
 			separation = 7f;
 
-		// Prefabs 0 and 1 are held back until z 1200, though the instance was already made above.
+		// Prefabs 0 and 1 are held back until z 1200.
 		if (z < 1200 && i < 2)
 			return;
+
+		GameObject newTree = Instantiate(overhangs[i]) as GameObject;
 
 		bool left = Random.Range(0, 100) > 50 ? true : false;		
 		// Prefab 1 always goes on the right and prefab 0 on the left.
