@@ -242,6 +242,8 @@ public class RunningScript : MonoBehaviour {
 			music.pitch =1f- (deathTimer / 5f);
 			if (deathTimer > 4)
 			{
+				// The time scale outlives the level, so the restarted run is set back to full speed.
+				Time.timeScale = 1f;
 				Application.LoadLevel(0);
 			}
 			// Skips movement and gravity while dying.
