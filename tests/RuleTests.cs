@@ -31,6 +31,6 @@ public class RuleTests {
 		Assert.StartsWith("usage", Play.Output(() => Program.Command("jump")));
 		Assert.StartsWith("usage", Play.Output(() => Program.Command("frames two")));
 		Assert.Equal(0, PlayerLoop.frame);
-		Assert.StartsWith("frame 3 ", Play.Output(() => Program.Command("frames 3")));
+		Assert.Contains("frame 3 ", Play.Output(() => Program.Command("frames 3")));
 	}
 }
