@@ -131,7 +131,7 @@ public class AmbientGeometry : MonoBehaviour {
 		if (z < 1200 && i < 2)
 			return;
 
-		GameObject newTree = Instantiate(overhangs[i]) as GameObject;
+		GameObject newOverhang = Instantiate(overhangs[i]) as GameObject;
 
 		bool left = Random.Range(0, 100) > 50 ? true : false;		
 		// Prefab 1 always goes on the right and prefab 0 on the left.
@@ -142,13 +142,13 @@ public class AmbientGeometry : MonoBehaviour {
 
 		if (left)
 		{
-			newTree.transform.position = new Vector3(separation, -4f, z + m_distanceToCreateFields);
+			newOverhang.transform.position = new Vector3(separation, -4f, z + m_distanceToCreateFields);
 		}
 		else
 		{
-			newTree.transform.position = new Vector3(-separation, -4f, z + m_distanceToCreateFields);
+			newOverhang.transform.position = new Vector3(-separation, -4f, z + m_distanceToCreateFields);
 			// Right-side overhangs are turned round to face the track.
-			newTree.transform.eulerAngles += Vector3.up * 180.0f;
+			newOverhang.transform.eulerAngles += Vector3.up * 180.0f;
 		}
 	}
 

@@ -102,9 +102,9 @@ public class RunningScript : MonoBehaviour {
 		// Maps the clamped head x to -1..1: at width 0.2, 0.1 gives x 0.5.
 		float scaleFactor = 1f / vrClampWidth;
 
-		float xPosion = pos.x * scaleFactor;
+		float xPosition = pos.x * scaleFactor;
 
-		controller.transform.position = new Vector3(xPosion, controller.transform.position.y, controller.transform.position.z);
+		controller.transform.position = new Vector3(xPosition, controller.transform.position.y, controller.transform.position.z);
 
 
 		if (pos.y <= vrCrouchBeneathThis)
