@@ -36,7 +36,7 @@ public class DistanceCounter : MonoBehaviour {
 
 		// The label only changes when the count goes up, never down.
 		if (CarCount(dist) > CarCount(previousDist)) {
-			text.text = string.Empty + CarCount(dist);
+			text.text = CarCount(dist).ToString();
 		}
 		previousDist = dist;
 	}

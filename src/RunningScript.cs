@@ -134,7 +134,7 @@ public class RunningScript : MonoBehaviour {
 			currentImpulseVector = new Vector3(currentImpulseVector.x, currentImpulseVector.y, -m_speed);
 		}
 
-		Vector3 forwardsMove = global.m_gameHasStarted ? new Vector3(0, 0, global.m_baseCarSpeed) : new Vector3(0, 0, 0);
+		Vector3 forwardsMove = global.m_gameHasStarted ? new Vector3(0, 0, global.m_baseCarSpeed) : Vector3.zero;
 		// Uses fixedDeltaTime each Update, like the cars, so player and train stay in step.
 		Vector3 move = (displacement + currentImpulseVector + forwardsMove) * Time.fixedDeltaTime;
 		controller.Move (move);
