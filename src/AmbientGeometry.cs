@@ -54,17 +54,14 @@ public class AmbientGeometry : MonoBehaviour {
 	}
 
 	void createTelephonePole(float xoffset) {
-		Globals global = FindObjectOfType(typeof(Globals)) as Globals;
 		GameObject newTelephonePole = Instantiate(telephonePole) as GameObject;
 		Transform newTelephonePoleTransform = newTelephonePole.transform;
 		newTelephonePoleTransform.position = new Vector3(xoffset, -4f, 1f*m_fieldLength + m_fieldsCreated*m_fieldLength);
 	}
 
 	void createField(float xoffset) {
-		Globals global = FindObjectOfType(typeof(Globals)) as Globals;
 		// Random.Range with ints excludes the upper bound, so index stays within fields.
-		float f = Random.Range(0, fields.Length);
-		int index = Mathf.RoundToInt(f);  
+		int index = Mathf.RoundToInt(Random.Range(0, fields.Length));  
 		GameObject newField = Instantiate(fields[index]) as GameObject;
 		Transform newFieldTransform = newField.transform;
 		// Each row sits one field length beyond the rows already created: the first is at z 30,
@@ -78,7 +75,6 @@ public class AmbientGeometry : MonoBehaviour {
 		if (numTrees <= 0) {
 			return;
 		}
-		Globals global = FindObjectOfType(typeof(Globals)) as Globals;
 
 		for (int i = 0; i < numTrees; ++i) {
 			int index = Mathf.RoundToInt(Random.Range(0, trees.Length));  
@@ -99,10 +95,10 @@ public class AmbientGeometry : MonoBehaviour {
 		createTelephonePole(-4f);
 
 		// Four field columns sit at x -45, -15, 15 and 45 for a 30 m field.
-		createTrees(-0.5f*m_fieldLength, m_fieldLength*0.33333334f, treeDist[Random.Range(0, treeDist.Length - 1)]);
-		createTrees(-1.5f*m_fieldLength, m_fieldLength*0.33333334f, treeDist[Random.Range(0, treeDist.Length - 1)]);
-		createTrees(0.5f*m_fieldLength, m_fieldLength*0.33333334f, treeDist[Random.Range(0, treeDist.Length - 1)]);
-		createTrees(1.5f*m_fieldLength, m_fieldLength*0.33333334f, treeDist[Random.Range(0, treeDist.Length - 1)]);
+		createTrees(-0.5f*m_fieldLength, m_fieldLength/3f, treeDist[Random.Range(0, treeDist.Length - 1)]);
+		createTrees(-1.5f*m_fieldLength, m_fieldLength/3f, treeDist[Random.Range(0, treeDist.Length - 1)]);
+		createTrees(0.5f*m_fieldLength, m_fieldLength/3f, treeDist[Random.Range(0, treeDist.Length - 1)]);
+		createTrees(1.5f*m_fieldLength, m_fieldLength/3f, treeDist[Random.Range(0, treeDist.Length - 1)]);
 
 		// Must come after the spawns above, since they all use the current count for their z.
 		m_fieldsCreated++;
@@ -133,7 +129,7 @@ public class AmbientGeometry : MonoBehaviour {
 
 		GameObject newOverhang = Instantiate(overhangs[i]) as GameObject;
 
-		bool left = Random.Range(0, 100) > 50 ? true : false;		
+		bool left = Random.Range(0, 100) > 50;		
 		// Prefab 1 always goes on the right and prefab 0 on the left.
 		if (i == 1)
 			left = false;
@@ -161,8 +157,6 @@ public class AmbientGeometry : MonoBehaviour {
 
 		bool shouldUpdate = false;
 
-		Globals global = FindObjectOfType(typeof(Globals)) as Globals;
-		
 		float distanceToNextField = m_fieldLength + m_fieldsCreated*m_fieldLength;
 
 		// Spawns a new row once the next row's z is within the look-ahead of the player.
